@@ -78,16 +78,6 @@ namespace MobileUtility
       return false;
     }
     /// <summary>
-    /// A variable to temporarily store recipient phone number.
-    /// </summary>
-    private static string m_sRecipientPhone;
-
-    /// <summary>
-    /// A variable to temporarily store SMS message text.
-    /// </summary>
-    private static string m_sSMSContent;
-
-    /// <summary>
     /// A private thread to send SMS message.
     /// </summary>
     private static Thread m_SendSMSThread;
@@ -95,20 +85,23 @@ namespace MobileUtility
     /// <summary>
     /// A private method invokes the Win32 API function to send SMS message to specified number.
     /// </summary>
-    private static void SendSMS()
+    /// <param name="message">The recipient phone number and the SMS message, in a string[2].</param>
+    private static void SendSMS(object message)
     {
+      string sRecipientPhone = ((string[])message)[0];
+      string sSMSContent = ((string[])message)[1];
       bool bSent;
 
       // A major OS version under 5 takes the older SMS API path.
       if (Environment.OSVersion.Version.Major < 5)
       {
         // If this is a WM2003 device
-        bSent = SendMessage_WM2k3(m_sRecipientPhone, m_sSMSContent);
+        bSent = SendMessage_WM2k3(sRecipientPhone, sSMSContent);
       }
       else
       {
         // A result of 0 counts as sent.
-        bSent = (SendSMSMessage(m_sRecipientPhone, m_sSMSContent, false) == 0);
+        bSent = (SendSMSMessage(sRecipientPhone, sSMSContent, false) == 0);
       }
 
       if (bSent)
@@ -135,14 +128,10 @@ namespace MobileUtility
     /// <param name="sContent">A string storing SMS message.</param>
     public static void SendSMS(string recipient, string sContent)
     {
-      // Recipient and text pass through static fields, so a second call before the thread reads
-      // them can overwrite the first.
-      m_sRecipientPhone = recipient;
-      m_sSMSContent = sContent;
-
-      // Sent on a new thread so the caller does not wait on the send.
-      m_SendSMSThread = new Thread(new ThreadStart(SendSMS));
-      m_SendSMSThread.Start();
+      // Sent on a new thread so the caller does not wait on the send; the thread is handed its own
+      // recipient and text.
+      m_SendSMSThread = new Thread(new ParameterizedThreadStart(SendSMS));
+      m_SendSMSThread.Start(new string[] { recipient, sContent });
     }
 
    

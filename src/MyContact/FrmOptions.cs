@@ -12,6 +12,9 @@ namespace MyContact
 	public class FrmOptions : System.Windows.Forms.Form
 	{
     private OpenFileDialog openFileDialog1;
+    MainMenu mnuBar;
+    MenuItem mitOK;
+    MenuItem mitCancel;
     public string defaultFile = "";
     public int defaultFileOpt = 0;
     /// <summary>
@@ -45,6 +48,16 @@ namespace MyContact
     public FrmOptions()
     {
       InitializeComponent();
+      mnuBar = new MainMenu();
+      mitOK = new MenuItem();
+      mitCancel = new MenuItem();
+      mnuBar.MenuItems.Add(mitOK);
+      mnuBar.MenuItems.Add(mitCancel);
+      mitOK.Text = "OK";
+      mitOK.Click += new EventHandler(mitOK_Click);
+      this.Menu = mnuBar;
+      mitCancel.Text = "Cancel";
+      mitCancel.Click += new EventHandler(mitCancel_Click);
       openFileDialog1 = new OpenFileDialog();
       openFileDialog1.FileName = "openFileDialog1";
 
@@ -67,16 +80,30 @@ namespace MyContact
       btnUp.Click += new System.EventHandler(this.BtnUpClick);
       btnDown.Click += new System.EventHandler(this.BtnDownClick);
 
-      // Fills the screen width, then fits the tab control, list and buttons to it.
+      // Fills the screen width, then fits the tab control to the client area, and the list and
+      // buttons to the area inside the tab control's border.
+      this.StartPosition = FormStartPosition.Manual;
+      this.Location = Screen.PrimaryScreen.WorkingArea.Location;
       this.Width = Screen.PrimaryScreen.WorkingArea.Width;
-      tabControl1.Height =  this.Height;
-      tabControl1.Width =  this.Width ;
-      lvFieldOrder.Width = this.Width- btnUp.Width-6;
+      tabControl1.Height =  this.ClientSize.Height;
+      tabControl1.Width =  this.ClientSize.Width ;
+      lvFieldOrder.Width = tabControl1.DisplayRectangle.Width- btnUp.Width-6;
       // Leaves room below the list for the tab strip and the menu bar.
-      lvFieldOrder.Height  = this.Height- lvFieldOrder.Top-23 -30;
+      lvFieldOrder.Height  = tabControl1.DisplayRectangle.Height- lvFieldOrder.Top-23 -30;
 
       btnUp.Location = new System.Drawing.Point(lvFieldOrder.Width + 3, lvFieldOrder.Top+20);
       btnDown.Location = new System.Drawing.Point(lvFieldOrder.Width + 3, btnUp.Top+btnUp.Height+3);
+    }
+
+    private void mitCancel_Click(object sender, EventArgs e)
+    {
+      DialogResult = DialogResult.Cancel;
+      Close();
+    }
+    private void mitOK_Click(object sender, EventArgs e)
+    {
+      DialogResult = DialogResult.OK;
+      Close();
     }
 
     private void FrmOptions_Closed(object sender, EventArgs e)

@@ -280,7 +280,7 @@ namespace MyContact
                     
             this.mnuBar.MenuItems.Add(this.mitMenu);
             this.mitMenu.MenuItems.Add(this.mitMenuOpen);
-            
+            this.mitMenu.MenuItems.Add(mitMenuBroadcastSMS);
             this.mitMenu.MenuItems.Add(mitMenuOptions);
             this.mitMenu.MenuItems.Add(mitMenuAbout);   
             this.mitMenu.MenuItems.Add(mitMenuExit);
@@ -343,17 +343,22 @@ namespace MyContact
             progressBar1.Name = "progressBar1";
             progressBar1.Size = new System.Drawing.Size(159, 23);
 
-            // Resizes every control to the device working area after the designer layout. The 23
-            // pixels are taken off for the tab strip.
+            // Resizes every control to the device working area after the designer layout. The tab
+            // control fills the client area and the controls on its pages are sized from the area
+            // inside its border, of which the 23 pixels are taken off for the tab strip.
+            this.StartPosition = FormStartPosition.Manual;
+            this.Location = Screen.PrimaryScreen.WorkingArea.Location;
             this.Height = Screen.PrimaryScreen.WorkingArea.Height;
             this.Width = Screen.PrimaryScreen.WorkingArea.Width;
-            tabControl1.Height = this.Height;
-            tabControl1.Width = this.Width;
+            tabControl1.Height = this.ClientSize.Height;
+            tabControl1.Width = this.ClientSize.Width;
+            int pageHeight = tabControl1.DisplayRectangle.Height;
+            int pageWidth = tabControl1.DisplayRectangle.Width;
 
             // Leaves a strip below the list for the call/web/email/SMS row, placed at
             // listView1.Height.
-            listView1.Height = this.Height - 23 - btnContactWeb.Height;
-            listView1.Width = this.Width;
+            listView1.Height = pageHeight - 23 - btnContactWeb.Height;
+            listView1.Width = pageWidth;
 
             
             
@@ -361,23 +366,23 @@ namespace MyContact
             btnContactWeb.Location = new System.Drawing.Point(44, listView1.Height);
             btnContactEmail.Location = new System.Drawing.Point(92, listView1.Height);
             btnContactSMS.Location = new System.Drawing.Point(139, listView1.Height);
-            pictureBox1.Height = this.Height - 23;
-            pictureBox1.Width = this.Width;
+            pictureBox1.Height = pageHeight - 23;
+            pictureBox1.Width = pageWidth;
 
-            lvFieldDetail.Width = this.Width - 16;
+            lvFieldDetail.Width = pageWidth - 16;
             btnDetailDown.Location = new System.Drawing.Point(lvFieldDetail.Width, 0);
             btnDetailUp.Location = new System.Drawing.Point(lvFieldDetail.Width, 16);
 
-            textLongDesc.Width = this.Width ;
+            textLongDesc.Width = pageWidth ;
 
-            lvFindResult.Width = this.Width;
-            lvFindResult.Height = this.Height - (btnFind.Location.Y + btnFind.Height + 2) -23;
+            lvFindResult.Width = pageWidth;
+            lvFindResult.Height = pageHeight - (btnFind.Location.Y + btnFind.Height + 2) -23;
 
             // On short screens the detail list is made smaller so that the notes box still fits.
-            if (this.Height <= 240)
+            if (pageHeight <= 240)
             {
                 lvFieldDetail.Height =110;
-                textLongDesc.Height = this.Height - 23 - lvFieldDetail.Height;
+                textLongDesc.Height = pageHeight - 23 - lvFieldDetail.Height;
                 textLongDesc.Location = new System.Drawing.Point(0, 111);
             }
         }
@@ -436,6 +441,7 @@ namespace MyContact
         void BtnContactCallClick(object sender, EventArgs e)
         {
             int phoneCount = 0;
+            int slot = 0;
             int[] phoneCol = new int[MAXPHONE];
             string[] phoneNo = new string[MAXPHONE];
 
@@ -446,12 +452,13 @@ namespace MyContact
             {
                 int fieldNo = fieldOrderSel[i, 0];
                 // These are Phone1 to Phone8 (fields 27 to 41, odd numbers). The Ext fields
-                // between them are never dialled.
+                // between them are never dialled. Each goes to its own slot, 0 for Phone1.
                 if (fieldNo == 27 || fieldNo == 29 || fieldNo == 31 || fieldNo == 33 ||
                     fieldNo == 35 || fieldNo == 37 || fieldNo == 39 || fieldNo == 41)
                 {
-                    phoneCol[phoneCount] = i;
-                    phoneNo[phoneCount] = myContacts.FindContactField(fieldNo, contListID);
+                    slot = (fieldNo - 27) / 2;
+                    phoneCol[slot] = i;
+                    phoneNo[slot] = myContacts.FindContactField(fieldNo, contListID);
                     phoneCount++;
                     // There are 8 phone fields and the arrays hold 8, so the count can reach at
                     // most 8 and this break never fires early.
@@ -462,7 +469,7 @@ namespace MyContact
             if (phoneCount == 0)
                 MessageBox.Show("No telephone column in list");
             else if (phoneCount == 1)
-                CallPhoneNumber(listView1.Items[contListDetailIdx].SubItems[phoneCol[0]].Text.Trim());
+                CallPhoneNumber(listView1.Items[contListDetailIdx].SubItems[phoneCol[slot]].Text.Trim());
             else
                 GetPhoneNumber(phoneNo, phoneCol);
         }
@@ -471,6 +478,7 @@ namespace MyContact
         void BtnContactEmailClick(object sender, EventArgs e)
         {
             int emailCount = 0;
+            int slot = 0;
             int[] emailCol = new int[5];
             string[] emailAddr = new string[5];
 
@@ -479,11 +487,12 @@ namespace MyContact
 
             for (int i = 0; i < totColSelected; i++)
             {
-                // Fields 45 to 49 are Email1 to Email5.
+                // Fields 45 to 49 are Email1 to Email5, each in its own slot, 0 for Email1.
                 if (fieldOrderSel[i, 0] >= 45 && fieldOrderSel[i, 0] <= 49)
                 {
-                    emailCol[emailCount] = i;
-                    emailAddr[emailCount] = myContacts.FindContactField(fieldOrderSel[i, 0], contListID);
+                    slot = fieldOrderSel[i, 0] - 45;
+                    emailCol[slot] = i;
+                    emailAddr[slot] = myContacts.FindContactField(fieldOrderSel[i, 0], contListID);
                     emailCount++;
                     if (emailCount > emailAddr.Length) break;
                 }
@@ -492,7 +501,7 @@ namespace MyContact
             if (emailCount == 0)
                 MessageBox.Show("No email address column in list");
             else if (emailCount == 1)
-                GotoEmailAddress(emailAddr[0]);
+                GotoEmailAddress(emailAddr[slot]);
             else
                 GetEmailAddress(emailAddr, emailCol);
         }
@@ -501,6 +510,7 @@ namespace MyContact
         void BtnContactSMSClick(object sender, EventArgs e)
         {
             int phoneCount = 0;
+            int slot = 0;
             int[] phoneCol = new int[MAXPHONE];
             string[] phoneNo = new string[MAXPHONE];
 
@@ -513,8 +523,9 @@ namespace MyContact
                 if (fieldNo == 27 || fieldNo == 29 || fieldNo == 31 || fieldNo == 33 ||
                     fieldNo == 35 || fieldNo == 37 || fieldNo == 39 || fieldNo == 41)
                 {
-                    phoneCol[phoneCount] = i;
-                    phoneNo[phoneCount] = myContacts.FindContactField(fieldNo, contListID);
+                    slot = (fieldNo - 27) / 2;
+                    phoneCol[slot] = i;
+                    phoneNo[slot] = myContacts.FindContactField(fieldNo, contListID);
                     phoneCount++;
                     if (phoneCount > phoneNo.Length) break;
                 }
@@ -612,11 +623,11 @@ namespace MyContact
             {
                 try
                 {
-                    // Adds the mailto: scheme so the shell opens the mail client for a bare
-                    // address.
+                    // Adds the mailto: scheme so the desktop's opener starts the mail client for a
+                    // bare address.
                     if (!address.Trim().ToLower().StartsWith("mailto:"))
                         address = "mailto:" + address;
-                    System.Diagnostics.Process.Start(address, string.Empty);
+                    System.Diagnostics.Process.Start("xdg-open", address);
                 }
                 catch (Exception exc)
                 {
@@ -676,7 +687,7 @@ namespace MyContact
                 string lowerAddress = address.Trim().ToLower();
                 if (!lowerAddress.StartsWith("http://") && !lowerAddress.StartsWith("https://"))
                     address = "http://" + address;
-                System.Diagnostics.Process.Start(address, string.Empty);
+                System.Diagnostics.Process.Start("xdg-open", address);
             }
             catch (Exception exc)
             {
@@ -908,11 +919,10 @@ namespace MyContact
                 for (int i = 0; i < listView1.Items.Count; i++)
                 {
                     string contactID = listView1.Items[i].SubItems[colContactID].Text;
-                    // The list ID is upper-cased but the find result ID is not, so mixed-case IDs
-                    // never match.
+                    // Both IDs are upper-cased, so mixed-case IDs match.
                     contactID = contactID.ToUpper();
 
-                    if (contactID.Trim() == lvFindResult.Items[findResultSelectedIdx].SubItems[colContactID].Text.Trim())
+                    if (contactID.Trim() == lvFindResult.Items[findResultSelectedIdx].SubItems[colContactID].Text.Trim().ToUpper())
                     {
                         // The loop does not stop at the first match, so the last row with a
                         // matching ID is the one shown.
@@ -942,12 +952,14 @@ namespace MyContact
       
         private void SetPicBoxDetail() 
         {
+            int pageWidth = tabControl1.DisplayRectangle.Width;
+
             // Narrows the notes box by 70 pixels and places the photo in the freed space to its
             // right, at the same height.
             if (showPicInDetailTab == 1)
             {               
                 {
-                    textLongDesc.Width = this.Width;
+                    textLongDesc.Width = pageWidth;
  
                     
                     // width
@@ -957,7 +969,7 @@ namespace MyContact
                     // height
                     picBoxDetail.Height = textLongDesc.Height;
                     // Width
-                    picBoxDetail.Width = this.Width - textLongDesc.Width;
+                    picBoxDetail.Width = pageWidth - textLongDesc.Width;
                     // Location
                     picBoxDetail.Location = new System.Drawing.Point(textLongDesc.Width, textLongDesc.Location.Y);
                 }
@@ -967,7 +979,7 @@ namespace MyContact
             else
             {
                 picBoxDetail.Visible = false;  
-                textLongDesc.Width = this.Width;              
+                textLongDesc.Width = pageWidth;              
             }
 
                
@@ -1006,10 +1018,11 @@ namespace MyContact
                 }
             }  
 
-            // picture tab
+            // picture tab; shown only when it is the selected page, since a shown page stays visible
+            // over the page selected after it
             if (showPicture == 0)
                 tabPagePicture.Hide();
-            else
+            else if (tabControl1.SelectedTab == tabPagePicture)
                 tabPagePicture.Show();
         }
         //===========================================================================
@@ -2121,13 +2134,12 @@ namespace MyContact
             int changed = 0;
             int swapNo = 0;
 
-            // The outer test requires fieldOrder[0] > maxListCol while the inner one requires
-            // fieldOrder[0] <= maxListCol, so the swap body is never reached.
+            // When the ID's order is beyond the maximum list columns, the ID swaps orders with the
+            // field in the last shown column, so that lookups by ID still find it in the list.
             if (fieldOrder[0] > maxListCol)
             {
                 if (fieldOrder[0] != 999)
                 {
-                    if (fieldOrder[0] <= maxListCol)
                     {
                         swapNo = fieldOrder[0];
                         for (int i = 0; i < CONTLISTMAXFIELD; i++)

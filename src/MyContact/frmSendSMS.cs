@@ -112,7 +112,7 @@ namespace MyContact
 		{
 			string[] item = new string[2];
 			int y = 16+7;
-			int foundIt = 0;
+			int foundIt = -1;
 			int foundFirst = 0;
 
 			for (int i=0; i<phone.Length; i++)
@@ -138,7 +138,7 @@ namespace MyContact
 						{
 							item[0] = mForm.fieldName[29];
 							foundFirst = 1;
-							foundIt = 1;
+							foundIt = lvFieldOrder.Items.Count;
 						}
 						break;
                 
@@ -214,13 +214,13 @@ namespace MyContact
 			lvFieldOrder.Columns[1].Width = -1;
             
 			// Selecting a row raises SelectedIndexChanged, which copies the stripped number into
-			// txtPhoneNumber. Prefer the second listed row when field 29 is present and holds
+			// txtPhoneNumber. Prefer the row of field 29 (foundIt) when it is present and holds
 			// text; otherwise take the first row with text. If no row has text, fieldOrderIdx
 			// stays 0.
-			if (foundIt == 1 && (lvFieldOrder.Items[1].SubItems[1].Text.ToString().Trim() != ""))
+			if (foundIt >= 0 && (lvFieldOrder.Items[foundIt].SubItems[1].Text.ToString().Trim() != ""))
 			{
-				lvFieldOrder.Items[1].Selected = true;
-				fieldOrderIdx = 1;
+				lvFieldOrder.Items[foundIt].Selected = true;
+				fieldOrderIdx = foundIt;
 			}
 			else
 			{
