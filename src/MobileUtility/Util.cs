@@ -83,6 +83,11 @@ namespace MobileUtility
     private static Thread m_SendSMSThread;
 
     /// <summary>
+    /// Held while a send thread shows its message box.
+    /// </summary>
+    private static object m_MessageBoxLock = new object();
+
+    /// <summary>
     /// A private method invokes the Win32 API function to send SMS message to specified number.
     /// </summary>
     /// <param name="message">The recipient phone number and the SMS message, in a string[2].</param>
@@ -104,6 +109,9 @@ namespace MobileUtility
         bSent = (SendSMSMessage(sRecipientPhone, sSMSContent, false) == 0);
       }
 
+      // The send threads show their message boxes one at a time: two threads laying out a message
+      // box at once crash Mono's drawing library.
+      lock (m_MessageBoxLock)
       if (bSent)
       {
         MessageBox.Show("SMS message was sent successfully!", "SMS",
