@@ -112,15 +112,17 @@ namespace MobileUtility
       // The send threads show their message boxes one at a time: two threads laying out a message
       // box at once crash Mono's drawing library.
       lock (m_MessageBoxLock)
-      if (bSent)
       {
-        MessageBox.Show("SMS message was sent successfully!", "SMS",
-            MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
-      }
-      else
-      {
-        MessageBox.Show("Error when sending SMS message", "Error",
-            MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+        if (bSent)
+        {
+          MessageBox.Show("SMS message was sent successfully!", "SMS",
+              MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
+        }
+        else
+        {
+          MessageBox.Show("Error when sending SMS message", "Error",
+              MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+        }
       }
       // Set only after the message box is dismissed, so a caller reading it earlier sees the
       // previous result.
