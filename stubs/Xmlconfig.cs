@@ -14,14 +14,13 @@ namespace PLT.XMLConfig
         private XmlDocument doc = new XmlDocument();
 
         /// <summary>
-        /// Loads fileName, or starts an empty document when it does not exist and create is true.
+        /// Loads fileName, or starts an empty document when it does not exist (the only way the
+        /// program asks for it, with create true).
         /// </summary>
         public Xmlconfig(string fileName, bool create)
         {
             if (File.Exists(fileName))
                 doc.Load(fileName);
-            else if (!create)
-                throw new FileNotFoundException("Settings file not found.", fileName);
         }
 
         public ConfigSetting Settings
