@@ -207,6 +207,7 @@ namespace MyContact.Tests
                 Assert.True(stdout.Shows("to (03) 9000 3333: Party at 8"));
                 Assert.True(stdout.Shows("to (02) 555-1234: Party at 8"));
                 Assert.Equal(2, stdout.Text.Split('\n').Count(line => line.Contains("Party at 8")));
+                Assert.True(Dialogs.Wait(() => dialogs.Messages.Count(m => m == "SMS message was sent successfully!") == 2));
                 Assert.Equal(2, shown);
             }
         }

@@ -83,11 +83,6 @@ namespace MobileUtility
     private static Thread m_SendSMSThread;
 
     /// <summary>
-    /// Held while a send thread shows its message box.
-    /// </summary>
-    private static object m_MessageBoxLock = new object();
-
-    /// <summary>
     /// A private method invokes the Win32 API function to send SMS message to specified number.
     /// </summary>
     /// <param name="message">The recipient phone number and the SMS message, in a string[2].</param>
@@ -109,9 +104,9 @@ namespace MobileUtility
         bSent = (SendSMSMessage(sRecipientPhone, sSMSContent, false) == 0);
       }
 
-      // The send threads show their message boxes one at a time: two threads laying out a message
-      // box at once crash Mono's drawing library.
-      lock (m_MessageBoxLock)
+      // The message box is shown on the thread of the program's first form, and this thread waits
+      // until it is closed: Mono's drawing library crashes when two threads draw at once.
+      MethodInvoker showResult = delegate
       {
         if (bSent)
         {
@@ -123,7 +118,11 @@ namespace MobileUtility
           MessageBox.Show("Error when sending SMS message", "Error",
               MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
         }
-      }
+      };
+      if (Application.OpenForms.Count > 0)
+        Application.OpenForms[0].Invoke(showResult);
+      else
+        showResult();
       // Set only after the message box is dismissed, so a caller reading it earlier sees the
       // previous result.
       sendResult = bSent;
