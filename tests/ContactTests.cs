@@ -184,18 +184,22 @@ namespace MyContact.Tests
         }
 
         [Fact]
-        public void BroadcastFromTheMenuSendsOneSmsToEachContact()
+        public void EachBroadcastRoundListsAndSendsToItsOwnContacts()
         {
             int shown = 0;
+            string categories = null, rows = null;
             dialogs
                 .On<FrmBroadcastSMSGet>(get =>
                 {
-                    App.Field<RadioButton>(get, "rdoBtnAll").Checked = true;
-                    get.Menu.MenuItems[shown++ == 0 ? 0 : 1].PerformClick();
+                    if (++shown == 2)
+                        categories = string.Join(",", App.Field<ComboBox>(get, "comboBoxCategory").Items.Cast<string>());
+                    App.Field<RadioButton>(get, shown == 1 ? "rdoBtnCategroy" : "rdoBtnAll").Checked = true;
+                    get.Menu.MenuItems[shown < 3 ? 0 : 1].PerformClick();
                 })
                 .On<FrmBroadcastSMS>(broadcast =>
                 {
-                    App.Field<TextBox>(broadcast, "txtMessage").Text = "Party at 8";
+                    rows = Rows(App.Field<ListView>(broadcast, "lvFieldOrder"));
+                    App.Field<TextBox>(broadcast, "txtMessage").Text = "Party " + shown;
                     broadcast.Menu.MenuItems[0].PerformClick();
                     broadcast.Menu.MenuItems[1].PerformClick();
                 });
@@ -204,11 +208,13 @@ namespace MyContact.Tests
             {
                 MenuItem broadcastItem = App.Field<MenuItem>(form, "mitMenu").MenuItems.Cast<MenuItem>().Single(i => i.Text == "Broadcast SMS");
                 broadcastItem.PerformClick();
-                Assert.True(stdout.Shows("to (03) 9000 3333: Party at 8"));
-                Assert.True(stdout.Shows("to (02) 555-1234: Party at 8"));
-                Assert.Equal(2, stdout.Text.Split('\n').Count(line => line.Contains("Party at 8")));
-                Assert.True(Dialogs.Wait(() => dialogs.Messages.Count(m => m == "SMS message was sent successfully!") == 2));
-                Assert.Equal(2, shown);
+                Assert.True(stdout.Shows("to (03) 9000 3333: Party 1"));
+                Assert.True(stdout.Shows("to (02) 555-1234: Party 2"));
+                Assert.Equal(4, stdout.Text.Split('\n').Count(line => line.Contains("Party")));
+                Assert.True(Dialogs.Wait(() => dialogs.Messages.Count(m => m == "SMS message was sent successfully!") == 4));
+                Assert.Equal(3, shown);
+                Assert.Equal("FRIEND,WORK", categories);
+                Assert.Equal("Alice Brown=(02) 555-1234;Bob Smith=;Carol White=(03) 9000 3333", rows);
             }
         }
 

@@ -175,6 +175,8 @@ namespace MyContact {
             ListViewItem lvItem;
             int i = 0;
 
+            // The form is shown again on each round, so the earlier round's rows are dropped first.
+            lvFieldOrder.Items.Clear();
             // When 0, the list stays empty; the form still opens.
             if ( loadContact == 0 ) return;
 
@@ -380,6 +382,7 @@ namespace MyContact {
             // closes.
             System.Array.Sort(mForm.contCategory);
 
+            comboBoxCategory.Items.Clear();
             for ( int i = 0; i < mForm.contCategory.Length; i++ ) {
                 // Blank entries are skipped. The first non-blank entry after sorting becomes the
                 // preselected category, or the text stays empty when there are none.
