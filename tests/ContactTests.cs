@@ -50,6 +50,15 @@ namespace MyContact.Tests
                 App.Field<TabControl>(form, "tabControl1").SelectedIndex = 2;
                 Assert.True(dialogs.Saw("Picture feature not available"));
             }
+
+            // A photo that is no image is refused with a message, and the details still show.
+            using (MainForm form = App.Open(App.MakeFile(App.Shows("ID", "Name", "Picture")
+                + "INSERT INTO contacts (ID, Name, PictureBlob) VALUES ('A1', 'Ann', X'000102030405060708090a0b');")))
+            {
+                Assert.True(dialogs.Saw("GDI+"));
+                Application.DoEvents();
+                Assert.False(App.Field<ListView>(form, "lvFieldDetail").Items[0].Bounds.IsEmpty);
+            }
         }
 
         [Fact]
@@ -69,6 +78,13 @@ namespace MyContact.Tests
                 App.Click(form, "BtnLookupDetailClick");
                 Assert.Equal(1, App.Field<TabControl>(form, "tabControl1").SelectedIndex);
                 Assert.Contains("Name=Bob Smith;", App.Details(form));
+
+                // A new search with fewer rows than the one chosen before.
+                App.Field<ListView>(form, "lvFindResult").Items[1].Selected = true;
+                App.Field<TextBox>(form, "textBoxFind").Text = "alice";
+                App.Click(form, "BtnFindClick");
+                App.Click(form, "BtnLookupDetailClick");
+                Assert.Contains("Name=Alice Brown;", App.Details(form));
             }
         }
 
@@ -180,6 +196,14 @@ namespace MyContact.Tests
                 App.Click(form, "BtnContactSMSClick");
                 Assert.Equal("0400123456", number);
                 Assert.True(dialogs.Saw("Blank phone number."));
+            }
+
+            // A phone column with order 0 has no list position, and the form opens with no number.
+            using (MainForm form = App.Open(App.MakeFile(App.Shows("ID", "Name", "Phone2=0")
+                + "INSERT INTO contacts (ID, Name, Phone2) VALUES ('A1', 'Ann', '0400 123 456');")))
+            {
+                App.Click(form, "BtnContactSMSClick");
+                Assert.Equal("", number);
             }
         }
 

@@ -91,6 +91,20 @@ namespace MyContact.Tests
         }
 
         /// <summary>
+        /// The window a file dialog shows.
+        /// </summary>
+        public static readonly Type FileDialogForm = typeof(CommonDialog).GetNestedType("DialogForm", BindingFlags.NonPublic);
+
+        /// <summary>
+        /// Types the file's name into the shown file dialog and clicks its Open button.
+        /// </summary>
+        public static void Choose(FileDialog dialog, string path)
+        {
+            ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).Text = path;
+            ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).PerformClick();
+        }
+
+        /// <summary>
         /// The shown contact's field names and values on the Details tab.
         /// </summary>
         public static string Details(MainForm form)
@@ -125,7 +139,12 @@ namespace MyContact.Tests
 
         public Dialogs On<T>(Action<T> handler) where T : Form
         {
-            handlers[typeof(T)] = form => handler((T)form);
+            return On(typeof(T), form => handler((T)form));
+        }
+
+        public Dialogs On(Type type, Action<Form> handler)
+        {
+            handlers[type] = handler;
             return this;
         }
 

@@ -53,34 +53,51 @@ namespace MyContact.Tests
                 Assert.Equal(new[] { "Name", "Phone", "ID", "Mobile", "E-mail", "Web", "Category", "Credit" }, Headers(form));
                 Assert.Equal(new[] { "12.50", "", "7.00" }, Column(form, 7).Select(s => s.Trim()));
             }
+
+            // A number that is not one stops the loading, and the rows read before it are shown.
+            using (MainForm form = App.Open(App.MakeFile(App.Shows("ID", "Name", "Number01")
+                + "INSERT INTO contacts (ID, Name, Number01) VALUES ('A1', 'Ann', '5'), ('B1', 'Ben', 'five');")))
+            {
+                Assert.True(dialogs.Saw("Input string was not in a correct format"));
+                Application.DoEvents();
+                Assert.False(App.Field<ListView>(form, "listView1").Items[0].Bounds.IsEmpty);
+            }
         }
 
         [Fact]
         public void OpenShowsNoMoreThanTheMaximumColumns()
         {
-            string file = App.MakeFile(App.Shows("Name", "Phone1", "Email1") + "INSERT INTO settings (settype, setValue, setFlag) VALUES ('105', '2', '');");
+            string file = App.MakeFile(App.Shows("Name", "Phone1", "Email1") + "INSERT INTO settings (settype, setValue, setFlag) VALUES ('105', '2', '');"
+                + "INSERT INTO contacts (ID, Name, Phone1) VALUES ('A1', 'Ann', NULL);");
             using (MainForm form = App.Open(file))
+            {
                 Assert.Equal(new[] { "Name", "Phone1" }, Headers(form));
+                Assert.Equal(new[] { "Ann" }, Column(form, 0));
+            }
         }
 
         [Fact]
         public void OpenRefusesANewerOrInvalidFileAndKeepsTheList()
         {
+            string sample = App.MakeFile();
             string newer = App.MakeFile("INSERT INTO sysversion VALUES ('100', '1.08');");
             string invalid = Path.GetTempFileName();
             File.WriteAllText(invalid, "not a contact file");
-            using (MainForm form = App.Open(App.MakeFile()))
+            using (MainForm form = App.Open(sample))
             {
                 foreach (string file in new[] { newer, invalid })
                 {
-                    form.conn.Close();
-                    form.conn.ConnectionString = "Data Source=" + file;
-                    form.conn.Open();
-                    form.FillContactList(form.conn);
+                    dialogs.On(App.FileDialogForm, dialog => App.Choose(App.Field<OpenFileDialog>(form, "openFileDialog1"), file));
+                    App.Click(form, "mitMenuOpen_Click");
                 }
                 Assert.True(dialogs.Saw("Data file is newer version. Data file version: 1.08"));
                 Assert.True(dialogs.Saw("Invalid database file."));
                 Assert.Equal(3, App.Field<ListView>(form, "listView1").Items.Count);
+
+                // Bob's notes still come from the previous file.
+                Assert.Equal(sample, form.dbPath);
+                App.Field<ListView>(form, "listView1").Items[1].Selected = true;
+                Assert.Equal("Prefers SMS.", App.Field<TextBox>(form, "textLongDesc").Text);
             }
         }
 

@@ -250,8 +250,8 @@ namespace MyContact
         setValue = mForm.fieldName[mForm.fieldOrderSel[fldIdx, 0]];
         if (setValue.Trim() == "") continue;
 
-          // Parameters are added again each pass on the same command, so the collection keeps
-          // growing over the loop.
+          // The same command runs each pass, so the previous pass's parameters are cleared first.
+          cmd.Parameters.Clear();
           cmd.Parameters.AddWithValue("@setValue", setValue.ToUpper());
           cmd.Parameters.AddWithValue("@colOrder", mForm.fieldOrderSel[fldIdx, 1].ToString());
           try
@@ -279,6 +279,7 @@ namespace MyContact
         // inserted.
         cmd.CommandText = "update settings  set setValue= @setValue where settype='105'";
         setValue = userMaxListCol.ToString();
+        cmd.Parameters.Clear();
         cmd.Parameters.AddWithValue("@setValue", setValue);
         try
         {
@@ -286,8 +287,7 @@ namespace MyContact
         }
         catch (Exception e)
         {
-          string getError;
-          getError = e.Message;
+          System.Windows.Forms.MessageBox.Show("Update list max column error. " + setValue + e.Message);
         }
       }
       else
@@ -296,6 +296,7 @@ namespace MyContact
         cmd.CommandText = "INSERT INTO settings(settype, setValue,setFlag) VALUES (@setType, @setValue, @setFlag)";
 
         setValue = userMaxListCol.ToString();
+        cmd.Parameters.Clear();
         cmd.Parameters.AddWithValue("@setType", "105");
         cmd.Parameters.AddWithValue("@setValue", setValue);
         cmd.Parameters.AddWithValue("@setFlag", "");

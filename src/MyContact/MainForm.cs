@@ -469,7 +469,7 @@ namespace MyContact
             if (phoneCount == 0)
                 MessageBox.Show("No telephone column in list");
             else if (phoneCount == 1)
-                CallPhoneNumber(listView1.Items[contListDetailIdx].SubItems[phoneCol[slot]].Text.Trim());
+                CallPhoneNumber(phoneNo[slot].Trim());
             else
                 GetPhoneNumber(phoneNo, phoneCol);
         }
@@ -872,6 +872,8 @@ namespace MyContact
             {
                 if (lvFindResult.Items != null)
                     lvFindResult.Items.Clear();
+                // The earlier search's selection goes with its rows.
+                findResultSelectedIdx = 0;
 
                 // Searches only the selected field of each listed contact, matching substrings
                 // without regard to case. The title shows progress every 10 rows.
@@ -1225,12 +1227,6 @@ namespace MyContact
                     }
                 }
 
-
-                // EndUpdate is inside the try, so an exception from the query leaves lvFieldDetail
-                // in update mode.
-                lvFieldDetail.EndUpdate();
-                lvFieldDetail.ResumeLayout();
-
             }
             catch (Exception exc)
             {
@@ -1238,6 +1234,11 @@ namespace MyContact
                 picBoxDetail.Image = null;
                 MessageBox.Show(exc.Message);
             }
+
+            // After the try, so an exception from the query or the picture does not leave
+            // lvFieldDetail in update mode.
+            lvFieldDetail.EndUpdate();
+            lvFieldDetail.ResumeLayout();
 
 
 
@@ -1288,7 +1289,14 @@ namespace MyContact
                 try
                 {
                     conn.Open();
-                    FillContactList(conn);
+                    // A refused file leaves the previous list, so the previous file is opened again.
+                    if (FillContactList(conn) == 1 && oriDbPath.Trim() != "")
+                    {
+                        conn.Close();
+                        dbPath = oriDbPath;
+                        conn.ConnectionString = "Data Source=" + dbPath;
+                        conn.Open();
+                    }
                     this.Text = softwareTitle;
                 }
                 catch (Exception exc)
@@ -1508,8 +1516,9 @@ namespace MyContact
       
  
         //==========
-      
-        public void FillContactList(SQLiteConnection pConn)
+        // Returns 1 when the file is refused, by the version check or the settings, and the list
+        // is left as it was.
+        public int FillContactList(SQLiteConnection pConn)
         {
             string[] sText = new string[CONTLISTMAXFIELD];
 
@@ -1529,13 +1538,13 @@ namespace MyContact
             this.Text = "Check version";
             // CheckVersion also sets dataFileVersion, which decides the SELECT columns below, so
             // it must run before the query is built.
-            if (CheckVersion(pConn) == 1) return;
+            if (CheckVersion(pConn) == 1) return 1;
 
             this.Text = "Get option...";
             // Decimal places and maxListCol must be read before GetSettings, which caps maxCol at
             // maxListCol.
             GetSettingsDecimalPlace(pConn);
-            if (GetSettings(pConn) == 1) return;
+            if (GetSettings(pConn) == 1) return 1;
 
             // SetSortOrder depends on fieldOrder, which GetSettings has just filled, so it must
             // come after it.
@@ -1632,7 +1641,7 @@ namespace MyContact
                             continue;
                         if (i >= contactField.fieldVal.Length) continue;
 
-                        contactField.fieldVal[i] = reader.GetString(i);
+                        if (!reader.IsDBNull(i)) contactField.fieldVal[i] = reader.GetString(i);
                         if (contactField.fieldVal[i] == null) contactField.fieldVal[i] = "";
                         
                     }
@@ -1764,10 +1773,14 @@ namespace MyContact
             }
             catch (Exception exc)
             {
+                // The rows read before the error are shown.
+                listView1.EndUpdate();
+                listView1.ResumeLayout();
                 this.Text = softwareTitle;
                 MessageBox.Show(exc.Message);
             }
 
+            return 0;
         }  
         
         //=============================================================
@@ -1829,7 +1842,7 @@ namespace MyContact
 
                 cmd = pConn.CreateCommand();
                 // Reads the first version row with apps type 100. A file without one keeps version
-                // 0 and passes the check.
+                // 0, passes the check and is read as a file of the oldest layout.
                 cmd.CommandText = " Select * from sysversion where appstype='100'";
                
                 reader = cmd.ExecuteReader();
@@ -1837,9 +1850,9 @@ namespace MyContact
                 while (reader.Read())
                 {
                     fileVersion = Convert.ToDecimal(reader["versionno"].ToString());
-                    dataFileVersion = fileVersion;
                     break;
                 }
+                dataFileVersion = fileVersion;
 
             }
             catch (Exception exc)
@@ -1899,11 +1912,10 @@ namespace MyContact
                     settingFlag = reader.GetString(1);
 
                     ColDisplayName = reader.GetString(2);
-                    // GetInt32 on a NULL column throws before the null checks run, so a NULL
-                    // ColOrder or ColWidth row ends the settings read with an error.
-                    colOrder = reader.GetInt32(3).ToString();
+                    // A NULL ColOrder or ColWidth is not read, so it counts as 0.
+                    colOrder = reader.IsDBNull(3) ? null : reader.GetInt32(3).ToString();
                     if (colOrder == null) colOrder = "0";
-                    colWidth = reader.GetInt32(4).ToString();
+                    colWidth = reader.IsDBNull(4) ? null : reader.GetInt32(4).ToString();
                     if (colWidth == null) colWidth = "0";
 
                     // get from the current structure...

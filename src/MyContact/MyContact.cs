@@ -537,7 +537,8 @@ namespace MyContact {
         }
 
         private void mitGo_Click(object sender, EventArgs e) {
-            retAddress = lvFieldOrder.Items[fieldOrderIdx].SubItems[1].Text;
+            if (lvFieldOrder.Items.Count > 0)
+                retAddress = lvFieldOrder.Items[fieldOrderIdx].SubItems[1].Text;
             DialogResult = DialogResult.OK;
             this.Close();
         }
@@ -589,27 +590,29 @@ namespace MyContact {
                 }
                 if ( k == 0 )
                     continue;
-                // The height grows by i*23+23 for each shown slot, so it depends on the slot
-                // numbers. For example, slots 0 and 1 give 23 + 23 + 46 = 92.
-                h = h + i * 23 + 23;
+                // The height grows by 23 for each shown slot. For example, slots 3 and 4 give
+                // 23 + 23 + 23 = 69.
+                h = h + 23;
                 tracks[1] = emailAddress[i];
                 lvItem = new ListViewItem(tracks);
                 lvFieldOrder.Items.Add(lvItem);
-                // Shading follows the slot number, not the row number, so hidden slots can leave
-                // two neighbouring rows with the same colour.
-                if (i % 2 == 1)
+                // Shading follows the row number, so hidden slots do not leave two neighbouring
+                // rows with the same colour.
+                if (lvItem.Index % 2 == 1)
                     lvItem.BackColor = mForm.rowShaded;
             }
 
             // A width of -1 sizes each column to its longest item.
             lvFieldOrder.Columns[0].Width = -1;
             lvFieldOrder.Columns[1].Width = -1;
-            // This assumes at least one e-mail field is shown, because Items[0] must exist.
-            lvFieldOrder.Items[0].Selected = true;
+            // With no e-mail field at a list position the list is empty, and nothing is selected.
+            if (lvFieldOrder.Items.Count > 0)
+                lvFieldOrder.Items[0].Selected = true;
             fieldOrderIdx = 0;
             lvFieldOrder.Height = h;
             // Preloads the first address, so Go with no change in selection returns it.
-            retAddress = lvFieldOrder.Items[fieldOrderIdx].SubItems[1].Text;
+            if (lvFieldOrder.Items.Count > 0)
+                retAddress = lvFieldOrder.Items[fieldOrderIdx].SubItems[1].Text;
         }
 
         private void lvFieldOrderSelectedIndexChanged(object sender, EventArgs e) {
@@ -714,7 +717,8 @@ namespace MyContact {
         }
 
         private void mitCall_Click(object sender, EventArgs e) {
-            retPhone = lvFieldOrder.Items[fieldOrderIdx].SubItems[1].Text;
+            if (lvFieldOrder.Items.Count > 0)
+                retPhone = lvFieldOrder.Items[fieldOrderIdx].SubItems[1].Text;
             DialogResult = DialogResult.OK;
             this.Close();
         }
@@ -786,12 +790,12 @@ namespace MyContact {
                 if ( j == 0 )
                     continue;
                 // Same height rule as the e-mail list. For example, slots 0 and 2 give 23 + 23 +
-                // 69 = 115.
-                h = h + i * 23 + 23;
+                // 23 = 69.
+                h = h + 23;
                 tracks[1] = phone[i];
                 lvItem = new ListViewItem(tracks);
                 lvFieldOrder.Items.Add(lvItem);
-                if (i % 2 == 1)
+                if (lvItem.Index % 2 == 1)
                     lvItem.BackColor = mForm.rowShaded;
             }
 
@@ -799,12 +803,14 @@ namespace MyContact {
             // its longest number.
             lvFieldOrder.Columns[0].Width = -2;
             lvFieldOrder.Columns[1].Width = -1;
-            // At least one phone field must be shown, or Items[0] does not exist.
-            lvFieldOrder.Items[0].Selected = true;
+            // With no phone field at a list position the list is empty, and nothing is selected.
+            if (lvFieldOrder.Items.Count > 0)
+                lvFieldOrder.Items[0].Selected = true;
             fieldOrderIdx = 0;
             lvFieldOrder.Height = h;
             // Preloads the first number, so Call with no change in selection returns it.
-            retPhone = lvFieldOrder.Items[fieldOrderIdx].SubItems[1].Text;
+            if (lvFieldOrder.Items.Count > 0)
+                retPhone = lvFieldOrder.Items[fieldOrderIdx].SubItems[1].Text;
         }
 
         private void lvFieldOrderSelectedIndexChanged(object sender, EventArgs e) {

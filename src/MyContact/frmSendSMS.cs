@@ -205,7 +205,7 @@ namespace MyContact
 				item[1] = phone[i];
 				ListViewItem LVItem = new ListViewItem(item);
 				lvFieldOrder.Items.Add(LVItem);
-				if (i % 2 == 1) LVItem.BackColor = mForm.rowShaded;
+				if (LVItem.Index % 2 == 1) LVItem.BackColor = mForm.rowShaded;
                 
 			}
 
@@ -216,7 +216,7 @@ namespace MyContact
 			// Selecting a row raises SelectedIndexChanged, which copies the stripped number into
 			// txtPhoneNumber. Prefer the row of field 29 (foundIt) when it is present and holds
 			// text; otherwise take the first row with text. If no row has text, fieldOrderIdx
-			// stays 0.
+			// stays 0, and with no row at all the number box stays empty.
 			if (foundIt >= 0 && (lvFieldOrder.Items[foundIt].SubItems[1].Text.ToString().Trim() != ""))
 			{
 				lvFieldOrder.Items[foundIt].Selected = true;
@@ -236,7 +236,8 @@ namespace MyContact
             
 			// This is the unstripped list text. mitSend_Click replaces it with the edited
 			// txtPhoneNumber text.
-			retPhone = lvFieldOrder.Items[fieldOrderIdx].SubItems[1].Text;
+			if (lvFieldOrder.Items.Count > 0)
+				retPhone = lvFieldOrder.Items[fieldOrderIdx].SubItems[1].Text;
 
 		}
 

@@ -1,6 +1,6 @@
 -- A MyContact contact file (*.cdb). Every contact field is TEXT, since the program reads each
--- with GetString, which refuses NULL: a field left out of an INSERT is ''. PictureBlob holds
--- the photo as image bytes.
+-- with GetString; a field left out of an INSERT is ''. PictureBlob holds the photo as image
+-- bytes.
 CREATE TABLE contacts (
     ID TEXT DEFAULT '',
     Name TEXT DEFAULT '',
