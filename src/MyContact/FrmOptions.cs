@@ -120,7 +120,7 @@ namespace MyContact
       catch (FormatException) { }
       catch (OverflowException) { }
       if (userMaxListCol < 2) userMaxListCol = 2;
-      if (userMaxListCol > 30) userMaxListCol = 30;
+      if (userMaxListCol > MainForm.COLLISTMAX) userMaxListCol = MainForm.COLLISTMAX;
       // Flags a change only after clamping, so typing 40 when the current maximum is 30 is no
       // change.
       if (userMaxListCol != mForm.maxListCol) maxListColChange = 1;

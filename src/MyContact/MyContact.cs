@@ -14,7 +14,7 @@ namespace MyContact {
     /// </summary>
     public class Contact : Form {
         public const int CONTLISTMAXFIELD = 200;
-        public string[] fieldVal = new string[200];
+        public string[] fieldVal = new string[CONTLISTMAXFIELD];
     }
 
     /// <summary>
