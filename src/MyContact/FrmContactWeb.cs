@@ -76,7 +76,7 @@ namespace MyContact
 
     private void FrmContactWeb_Load(object sender, EventArgs e)
     {
-      string[] lvItem = new string[2]; ;
+      string[] lvItem = new string[2];
       ListViewItem itmX;
       int listHeight = 23;
 

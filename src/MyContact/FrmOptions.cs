@@ -259,11 +259,8 @@ namespace MyContact
             // A failed update is caught and the loop moves on to the next field.
             cmd.ExecuteNonQuery();
           }
-          catch (Exception e)
+          catch (Exception)
           {
-
-            string getError;
-            getError = e.Message;
           }
 
       }//for fldIdx

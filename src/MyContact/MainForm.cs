@@ -558,9 +558,7 @@ namespace MyContact
         void CallPhoneNumber(string pPhone)
         {
             Phone phone = new Phone();
-            string number = "";
-
-            number = pPhone.Trim();
+            string number = pPhone.Trim();
             if (number == "")
             {
                 MessageBox.Show("Telephone number is blank.");
@@ -612,8 +610,7 @@ namespace MyContact
         //===========================================================================
         void GotoEmailAddress(string pEmail)
         {
-            string address = "";
-            address = pEmail;
+            string address = pEmail;
 
             if (pEmail.Trim() == "")
             {
@@ -679,8 +676,7 @@ namespace MyContact
         //===========================================================================
         void GotoWebAddress(string pWeb)
         {
-            string address = "";
-            address = pWeb;
+            string address = pWeb;
 
             try
             {
@@ -1112,11 +1108,8 @@ namespace MyContact
             if (lvFieldDetail.Items != null)
                 lvFieldDetail.Items.Clear();
 
-            Contact  contactField = new Contact();
-            
-            
                 // get the same contact from memory            
-            contactField = myContacts.FindContact(listView1.Items[pIndex].SubItems[colContactID].Text.ToUpper());
+            Contact contactField = myContacts.FindContact(listView1.Items[pIndex].SubItems[colContactID].Text.ToUpper());
             // set to detail tab
             for (int i = 0; i < fieldName.Length; i++)
             {

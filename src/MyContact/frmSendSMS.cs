@@ -111,7 +111,6 @@ namespace MyContact
 		private void frmSendSMS_Load(object sender, System.EventArgs e)
 		{
 			string[] item = new string[2];
-			int y = 16+7;
 			int foundIt = -1;
 			int foundFirst = 0;
 
@@ -201,7 +200,6 @@ namespace MyContact
 				if (foundFirst == 0)
 					continue;
 
-				y = y  + (i*23) + 23;				
 				item[1] = phone[i];
 				ListViewItem LVItem = new ListViewItem(item);
 				lvFieldOrder.Items.Add(LVItem);
@@ -217,7 +215,7 @@ namespace MyContact
 			// txtPhoneNumber. Prefer the row of field 29 (foundIt) when it is present and holds
 			// text; otherwise take the first row with text. If no row has text, fieldOrderIdx
 			// stays 0, and with no row at all the number box stays empty.
-			if (foundIt >= 0 && (lvFieldOrder.Items[foundIt].SubItems[1].Text.ToString().Trim() != ""))
+			if (foundIt >= 0 && (lvFieldOrder.Items[foundIt].SubItems[1].Text.Trim() != ""))
 			{
 				lvFieldOrder.Items[foundIt].Selected = true;
 				fieldOrderIdx = foundIt;
@@ -226,7 +224,7 @@ namespace MyContact
 			{
 				for (int i=0; i < lvFieldOrder.Items.Count; i++)
 				{
-					if (lvFieldOrder.Items[i].SubItems[1].Text.ToString().Trim() == "")
+					if (lvFieldOrder.Items[i].SubItems[1].Text.Trim() == "")
 						continue;
 					lvFieldOrder.Items[i].Selected = true;
 					fieldOrderIdx = i;
