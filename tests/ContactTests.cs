@@ -217,7 +217,7 @@ namespace MyContact.Tests
                 {
                     if (++shown == 2)
                         categories = string.Join(",", App.Field<ComboBox>(get, "comboBoxCategory").Items.Cast<string>());
-                    App.Field<RadioButton>(get, shown == 1 ? "rdoBtnCategroy" : "rdoBtnAll").Checked = true;
+                    App.Field<RadioButton>(get, shown == 1 ? "rdoBtnCategory" : "rdoBtnAll").Checked = true;
                     get.Menu.MenuItems[shown < 3 ? 0 : 1].PerformClick();
                 })
                 .On<FrmBroadcastSMS>(broadcast =>

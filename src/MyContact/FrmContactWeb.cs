@@ -76,7 +76,7 @@ namespace MyContact
 
     private void FrmContactWeb_Load(object sender, EventArgs e)
     {
-      string[] lvItem = new string[2];
+      string[] sText = new string[2];
       ListViewItem itmX;
       int listHeight = 23;
 
@@ -87,21 +87,21 @@ namespace MyContact
         {
           case 0:
             // Field name slots 50 and 51 of the main form label the two web rows.
-            lvItem[0] = mForm.fieldName[50];
+            sText[0] = mForm.fieldName[50];
             break;
           case 1:
-            lvItem[0] = mForm.fieldName[51];
+            sText[0] = mForm.fieldName[51];
             break;
           default:
-            lvItem[0] = "Web";
+            sText[0] = "Web";
             break;
         }
         // Grows by 46 then 69 over the two passes, so a start of 23 ends at 138.
         listHeight = listHeight + (fldX * 23)+23;
         //======field value
      
-        lvItem[1] = webAddress[fldX];
-        itmX = new ListViewItem(lvItem);
+        sText[1] = webAddress[fldX];
+        itmX = new ListViewItem(sText);
 
         lvFieldOrder.Items.Add(itmX);
         // A width of -1 sizes each column to its widest item, so it is redone after each row is

@@ -120,8 +120,8 @@ namespace MyContact {
             mitCancel.Text = "Cancel";
             mitCancel.Click += new EventHandler(mitCancel_Click);
 
-            this.Load += new EventHandler(frmSendSMS_Load);
-            this.Closed += new EventHandler(frmSendSMS_Closed);
+            this.Load += new EventHandler(FrmBroadcastSMS_Load);
+            this.Closed += new EventHandler(FrmBroadcastSMS_Closed);
 
             lvFieldOrderHeader1.Text = "Name";
             lvFieldOrderHeader2.Text = "Phone";
@@ -166,12 +166,12 @@ namespace MyContact {
         /// <summary>
         /// Runs after every close, so the caller reads OK whichever menu item closed the form.
         /// </summary>
-        private void frmSendSMS_Closed(object sender, EventArgs e) {
+        private void FrmBroadcastSMS_Closed(object sender, EventArgs e) {
             DialogResult = DialogResult.OK;
         }
 
-        private void frmSendSMS_Load(object sender, EventArgs e) {
-            string[] tracks = new string[3];
+        private void FrmBroadcastSMS_Load(object sender, EventArgs e) {
+            string[] sText = new string[3];
             ListViewItem lvItem;
             int i = 0;
 
@@ -191,11 +191,11 @@ namespace MyContact {
                             continue;
                         break;
                     }
-                    tracks[0] = c.fieldVal[1].Trim();
-                    tracks[1] = c.fieldVal[27].Trim();
-                    tracks[2] = c.fieldVal[0].Trim();
+                    sText[0] = c.fieldVal[1].Trim();
+                    sText[1] = c.fieldVal[27].Trim();
+                    sText[2] = c.fieldVal[0].Trim();
 
-                    lvItem = new ListViewItem(tracks);
+                    lvItem = new ListViewItem(sText);
                     lvFieldOrder.Items.Add(lvItem);
                     
                     // i counts only the rows that were added, so the shading alternates on the
@@ -320,7 +320,7 @@ namespace MyContact {
         private System.Windows.Forms.ComboBox comboBoxCategory;
         private System.Windows.Forms.Panel panel1;
         private System.Windows.Forms.RadioButton rdoBtnAll;
-        private System.Windows.Forms.RadioButton rdoBtnCategroy;
+        private System.Windows.Forms.RadioButton rdoBtnCategory;
         public int contactSelect = 0;
         public string contactCategorySelect = "";
 
@@ -364,7 +364,7 @@ namespace MyContact {
             // If neither button is checked, contactSelect keeps its previous value.
             if ( rdoBtnAll.Checked )
                 this.contactSelect = 0;
-            else if ( rdoBtnCategroy.Checked )
+            else if ( rdoBtnCategory.Checked )
                 this.contactSelect = 1;
             // The category text is stored even when All is chosen. The sending form ignores it
             // unless contactSelect is 1.
@@ -414,22 +414,22 @@ namespace MyContact {
         /// </summary>
         private void InitializeComponent()
         {
-            this.rdoBtnCategroy = new System.Windows.Forms.RadioButton();
+            this.rdoBtnCategory = new System.Windows.Forms.RadioButton();
             this.rdoBtnAll = new System.Windows.Forms.RadioButton();
             this.panel1 = new System.Windows.Forms.Panel();
             this.comboBoxCategory = new System.Windows.Forms.ComboBox();
             this.panel1.SuspendLayout();
             this.SuspendLayout();
             // 
-            // rdoBtnCategroy
+            // rdoBtnCategory
             // 
-            this.rdoBtnCategroy.Checked = true;
-            this.rdoBtnCategroy.Location = new System.Drawing.Point(5, 24);
-            this.rdoBtnCategroy.Name = "rdoBtnCategroy";
-            this.rdoBtnCategroy.Size = new System.Drawing.Size(70, 24);
-            this.rdoBtnCategroy.TabIndex = 1;
-            this.rdoBtnCategroy.TabStop = true;
-            this.rdoBtnCategroy.Text = "Category";
+            this.rdoBtnCategory.Checked = true;
+            this.rdoBtnCategory.Location = new System.Drawing.Point(5, 24);
+            this.rdoBtnCategory.Name = "rdoBtnCategory";
+            this.rdoBtnCategory.Size = new System.Drawing.Size(70, 24);
+            this.rdoBtnCategory.TabIndex = 1;
+            this.rdoBtnCategory.TabStop = true;
+            this.rdoBtnCategory.Text = "Category";
             // 
             // rdoBtnAll
             // 
@@ -443,7 +443,7 @@ namespace MyContact {
             // panel1
             // 
             this.panel1.Controls.Add(this.rdoBtnAll);
-            this.panel1.Controls.Add(this.rdoBtnCategroy);
+            this.panel1.Controls.Add(this.rdoBtnCategory);
             this.panel1.Location = new System.Drawing.Point(7, 7);
             this.panel1.Name = "panel1";
             this.panel1.Size = new System.Drawing.Size(75, 90);
@@ -544,7 +544,7 @@ namespace MyContact {
         }
 
         private void FrmContactEmail_Load(object sender, EventArgs e) {
-            string[] tracks = new string[2];
+            string[] sText = new string[2];
             ListViewItem lvItem;
             int h = 23;
             int k = 0;
@@ -556,36 +556,36 @@ namespace MyContact {
                 switch (i) {
                 case 0:
                     if ( mForm.GetPosition(45) >= 0 ) {
-                        tracks[0] = mForm.fieldName[45];
+                        sText[0] = mForm.fieldName[45];
                         k = 1;
                     }
                     break;
                 case 1:
                     if ( mForm.GetPosition(46) >= 0 ) {
-                        tracks[0] = mForm.fieldName[46];
+                        sText[0] = mForm.fieldName[46];
                         k = 1;
                     }
                     break;
                 case 2:
                     if ( mForm.GetPosition(47) >= 0 ) {
-                        tracks[0] = mForm.fieldName[47];
+                        sText[0] = mForm.fieldName[47];
                         k = 1;
                     }
                     break;
                 case 3:
                     if ( mForm.GetPosition(48) >= 0 ) {
-                        tracks[0] = mForm.fieldName[48];
+                        sText[0] = mForm.fieldName[48];
                         k = 1;
                     }
                     break;
                 case 4:
                     if ( mForm.GetPosition(49) >= 0 ) {
-                        tracks[0] = mForm.fieldName[49];
+                        sText[0] = mForm.fieldName[49];
                         k = 1;
                     }
                     break;
                 default:
-                    tracks[0] = "Email";
+                    sText[0] = "Email";
                     break;
                 }
                 if ( k == 0 )
@@ -593,8 +593,8 @@ namespace MyContact {
                 // The height grows by 23 for each shown slot. For example, slots 3 and 4 give
                 // 23 + 23 + 23 = 69.
                 h = h + 23;
-                tracks[1] = emailAddress[i];
-                lvItem = new ListViewItem(tracks);
+                sText[1] = emailAddress[i];
+                lvItem = new ListViewItem(sText);
                 lvFieldOrder.Items.Add(lvItem);
                 // Shading follows the row number, so hidden slots do not leave two neighbouring
                 // rows with the same colour.
@@ -724,7 +724,7 @@ namespace MyContact {
         }
 
         private void FrmContactPhone_Load(object sender, EventArgs e) {
-            string[] tracks = new string[2];
+            string[] sText = new string[2];
             ListViewItem lvItem;
             int h = 23;
             int j = 0;
@@ -732,59 +732,59 @@ namespace MyContact {
             for ( int i = 0; i < phone.Length; i++ ) {
                 // The label is cleared on every pass so a hidden slot cannot carry over the
                 // previous one.
-                tracks[0] = "";
+                sText[0] = "";
                 j = 0;
                 switch (i) {
                 case 0:
                     if ( mForm.GetPosition(27) >= 0 ) {
-                        tracks[0] = mForm.fieldName[27];
+                        sText[0] = mForm.fieldName[27];
                         j = 1;
                     }
                     break;
                 case 1:
                     if ( mForm.GetPosition(29) >= 0 ) {
-                        tracks[0] = mForm.fieldName[29];
+                        sText[0] = mForm.fieldName[29];
                         j = 1;
                     }
                     break;
                 case 2:
                     if ( mForm.GetPosition(31) >= 0 ) {
-                        tracks[0] = mForm.fieldName[31];
+                        sText[0] = mForm.fieldName[31];
                         j = 1;
                     }
                     break;
                 case 3:
                     if ( mForm.GetPosition(33) >= 0 ) {
-                        tracks[0] = mForm.fieldName[33];
+                        sText[0] = mForm.fieldName[33];
                         j = 1;
                     }
                     break;
                 case 4:
                     if ( mForm.GetPosition(35) >= 0 ) {
-                        tracks[0] = mForm.fieldName[35];
+                        sText[0] = mForm.fieldName[35];
                         j = 1;
                     }
                     break;
                 case 5:
                     if ( mForm.GetPosition(37) >= 0 ) {
-                        tracks[0] = mForm.fieldName[37];
+                        sText[0] = mForm.fieldName[37];
                         j = 1;
                     }
                     break;
                 case 6:
                     if ( mForm.GetPosition(39) >= 0 ) {
-                        tracks[0] = mForm.fieldName[39];
+                        sText[0] = mForm.fieldName[39];
                         j = 1;
                     }
                     break;
                 case 7:
                     if ( mForm.GetPosition(41) >= 0 ) {
-                        tracks[0] = mForm.fieldName[41];
+                        sText[0] = mForm.fieldName[41];
                         j = 1;
                     }
                     break;
                 default:
-                    tracks[0] = "";
+                    sText[0] = "";
                     break;
                 }
                 if ( j == 0 )
@@ -792,8 +792,8 @@ namespace MyContact {
                 // Same height rule as the e-mail list. For example, slots 0 and 2 give 23 + 23 +
                 // 23 = 69.
                 h = h + 23;
-                tracks[1] = phone[i];
-                lvItem = new ListViewItem(tracks);
+                sText[1] = phone[i];
+                lvItem = new ListViewItem(sText);
                 lvFieldOrder.Items.Add(lvItem);
                 if (lvItem.Index % 2 == 1)
                     lvItem.BackColor = mForm.rowShaded;
