@@ -96,7 +96,7 @@ namespace MyContact
         
 
        
-        private int findSelecedIndex = 0;
+        private int findSelectedIndex = 0;
         private int findResultSelectedIdx = 0;
         private int contListDetailIdx = 0;
         private string contListID = "";
@@ -250,7 +250,7 @@ namespace MyContact
 
             btnDetailDown = new System.Windows.Forms.Button();
             btnDetailDown.Location = new System.Drawing.Point(220, 0);
-            btnDetailDown.Name = "btnDetailUp";
+            btnDetailDown.Name = "btnDetailDown";
             btnDetailDown.Size = new System.Drawing.Size(16, 16);
             btnDetailDown.TabIndex = 0;
             btnDetailDown.Text = "<";
@@ -844,14 +844,14 @@ namespace MyContact
             if (comboBox1.Items.Count > 0)
             {
                 comboBox1.Text = comboBox1.Items[0].ToString();
-                findSelecedIndex = 0;
+                findSelectedIndex = 0;
             }
         }
 
         //===========================================================================
         void comboBox1SelectedIndexChanged(object sender, EventArgs e)
         {
-            findSelecedIndex = comboBox1.SelectedIndex;
+            findSelectedIndex = comboBox1.SelectedIndex;
         }
 
         //===========================================================================
@@ -880,7 +880,7 @@ namespace MyContact
                     if (i % 10 == 0)
                         this.Text = "Search..." + i.ToString();
 
-                    string fieldValue = myContacts.FindContactField(fieldOrderSel[findSelecedIndex, 0], contactID);
+                    string fieldValue = myContacts.FindContactField(fieldOrderSel[findSelectedIndex, 0], contactID);
                     fieldValue = fieldValue.ToUpper();
 
                     if (fieldValue.IndexOf(textBoxFind.Text.Trim().ToUpper()) >= 0)
@@ -1522,7 +1522,7 @@ namespace MyContact
             int ColPosition = 0;
             int chgPosition = 0;
 
-            int decPlace = 0;
+            int decPlaceIdx = 0;
             
             
 
@@ -1698,12 +1698,11 @@ namespace MyContact
                             if (s.Trim() != "")
                             {
                                 // get decimal place
-                                decPlace = GetUserNumPosition(fieldOrderSel[i, 0]);
+                                decPlaceIdx = GetUserNumPosition(fieldOrderSel[i, 0]);
 
                                 dVal = Convert.ToDecimal(s.Trim());
-                                // The local decPlace indexes into the field this.decPlace.
-                                // Number03 with this.decPlace[2] = 2 formats "5" as "5.00".
-                                s = String.Format("{0:f" + this.decPlace[decPlace] + "}", dVal);
+                                // Number03 with decPlace[2] = 2 formats "5" as "5.00".
+                                s = String.Format("{0:f" + this.decPlace[decPlaceIdx] + "}", dVal);
                                 // Right-aligns the number in 12 characters, for example "
                                 // 5.00", so values line up in the column.
                                 s = String.Format("{0, 12}", s);
@@ -1880,7 +1879,7 @@ namespace MyContact
 
             // 701 is the first marker order, above the 700 cutoff in SetSortOrder, so the two
             // default columns are sorted after any real order and renumbered there.
-            int returnValue = 701;
+            int defaultOrder = 701;
             
             // 999 marks a field as unselected. SetSortOrder turns it into -1.
             for (i = 0; i < fieldOrder.Length; i++)
@@ -1963,8 +1962,8 @@ namespace MyContact
                 if (maxCol == 0)
                 {
                     // add two column first
-                    fieldOrder[0] = returnValue++;
-                    fieldOrder[1] = returnValue;
+                    fieldOrder[0] = defaultOrder++;
+                    fieldOrder[1] = defaultOrder;
 
                     maxCol = 2;
 
@@ -2170,18 +2169,18 @@ namespace MyContact
         {
             // Returns -1 when the field number is not in fieldOrderSel, or when its order is 0.
             // FillContactList then assigns such fields the next free slot.
-            int rtf = -1;
+            int position = -1;
             for (int i = 0; i < CONTLISTMAXFIELD; i++)
             {
                 if (fieldOrderSel[i, 0] == pFieldNo)
                 {
-                    rtf = fieldOrderSel[i, 1];
-                    rtf = rtf - 1;
+                    position = fieldOrderSel[i, 1];
+                    position = position - 1;
                     break;
                 }
             }
 
-            return rtf;
+            return position;
         }
 
         /// <summary>
