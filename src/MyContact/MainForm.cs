@@ -180,7 +180,7 @@ namespace MyContact
             // Set to select the whole row when clicked
             listView1.FullRowSelect = true;
 
-            // Add the event for column ClickListView1ed
+            // Add the event for column clicked
             listView1.ColumnClick += new ColumnClickEventHandler(this.listView1_ColumnClick);
 
             btnContactWeb = new System.Windows.Forms.Button();
